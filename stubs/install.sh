@@ -1,0 +1,31 @@
+#!/usr/bin/env bash
+# Stand-in for the product's installer: lays out an install folder from the built outputs and
+# writes the registry values the code reads, in a Mono registry folder of the run's own.
+# Usage: bash stubs/install.sh [run folder]   (default: ./run). Then: . run/env.sh
+set -e
+top=$(cd "$(dirname "$0")/.." && pwd)
+RUN=$(mkdir -p "${1:-$top/run}" && cd "${1:-$top/run}" && pwd)
+INSTALL="$RUN/install/"
+REG="$RUN/registry"
+mkdir -p "$INSTALL" "$REG" "$RUN/home"
+
+# regval HIVE 'Key\Path' name type value   (Mono keeps one values.xml a key, folders in lower case)
+regval() {
+  local dir="$REG/$1/$(printf '%s' "$2" | tr '\\' '/' | tr 'A-Z' 'a-z')"
+  mkdir -p "$dir"
+  local f="$dir/values.xml"
+  [ -f "$f" ] || echo '<values>' > "$f"
+  sed -i -e "/<value name=\"$3\"/d" -e '/<\/values>/d' "$f"
+  printf '<value name="%s" type="%s">%s</value>\n</values>\n' "$3" "$4" \
+    "$(printf '%s' "$5" | sed -e 's/&/\&amp;/g' -e 's/</\&lt;/g')" >> "$f"
+}
+
+for d in "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
+
+regval LocalMachine 'Software\Lorronex.Software\VS.Php\V2.4\2008' InstallDir string "$INSTALL"
+regval LocalMachine 'SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS' EnvironmentPath string "${INSTALL}devenv.exe"
+
+cat > "$RUN/env.sh" <<ENV
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$REG" HOME="$RUN/home" INSTALL="$INSTALL"
+ENV
+echo "installed into $INSTALL; registry in $REG; . $RUN/env.sh"
