@@ -24,8 +24,15 @@ for d in "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
 
 regval LocalMachine 'Software\Lorronex.Software\VS.Php\V2.4\2008' InstallDir string "$INSTALL"
 regval LocalMachine 'SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS' EnvironmentPath string "${INSTALL}devenv.exe"
+# Updater: feed address, installed version, check preference and the last check (Updater.RegPath).
+SE='Software\Lorronex.Software\VS.Php\V2.4\SE'
+regval LocalMachine "$SE" CheckUrl string "http://127.0.0.1:8765/feed.xml"
+regval LocalMachine "$SE" Version string "2.4.0"
+regval LocalMachine "$SE" CheckNewVersion string "1"
+regval LocalMachine "$SE" LastTimeCheck string "2000-01-01"
 
 cat > "$RUN/env.sh" <<ENV
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$REG" HOME="$RUN/home" INSTALL="$INSTALL"
+export PATH="$top/stubs/desktop:\$PATH" XDG_OPEN_LOG="$RUN/opened.log"
 ENV
 echo "installed into $INSTALL; registry in $REG; . $RUN/env.sh"
