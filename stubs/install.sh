@@ -20,6 +20,9 @@ regval() {
     "$(printf '%s' "$5" | sed -e 's/&/\&amp;/g' -e 's/</\&lt;/g')" >> "$f"
 }
 
+# IIS stand-in: the run's own copy of its windows folder; runs set windir to it.
+[ -d "$RUN/windows" ] || cp -r "$top/stubs/iis/windows" "$RUN/windows"
+
 for d in "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
 
 regval LocalMachine 'Software\Lorronex.Software\VS.Php\V2.4\2008' InstallDir string "$INSTALL"
@@ -32,7 +35,7 @@ regval LocalMachine "$SE" CheckNewVersion string "1"
 regval LocalMachine "$SE" LastTimeCheck string "2000-01-01"
 
 cat > "$RUN/env.sh" <<ENV
-export MONO_IOMAP=all MONO_REGISTRY_PATH="$REG" HOME="$RUN/home" INSTALL="$INSTALL"
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$REG" HOME="$RUN/home" INSTALL="$INSTALL" windir="$RUN/windows"
 export PATH="$top/stubs/desktop:\$PATH" XDG_OPEN_LOG="$RUN/opened.log"
 ENV
 echo "installed into $INSTALL; registry in $REG; . $RUN/env.sh"
