@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using EnvDTE;
 using System.Diagnostics;
+using Process = System.Diagnostics.Process;
 using System.IO;
 using Lorronex.Vs.Php.Utils;
 using System.Runtime.InteropServices;
@@ -23,7 +24,7 @@ namespace Lorronex.Vs.Php.Wizards
 
     #region IDTWizard Members
 
-    public void Execute(object Application, int hwndOwner, ref object[] ContextParams,
+    public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams,
                     ref object[] CustomParams, ref wizardResult retval)
     {
       try

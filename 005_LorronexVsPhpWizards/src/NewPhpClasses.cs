@@ -1,5 +1,6 @@
 using System;
 using EnvDTE;
+using Constants = EnvDTE.Constants;
 using System.Runtime.InteropServices;
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Forms;
@@ -70,7 +71,7 @@ namespace Lorronex.Vs.Php.Wizards
 
     #region IDTWizard Members
 
-    public void Execute(object Application, int hwndOwner, ref object[] ContextParams,
+    public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams,
                     ref object[] CustomParams, ref wizardResult retval)
     {
       ProjectItems items = (ProjectItems)ContextParams[2];

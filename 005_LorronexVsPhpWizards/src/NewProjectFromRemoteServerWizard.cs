@@ -747,13 +747,13 @@ namespace Lorronex.Vs.Php.Wizards
 					// With no selection (-1), the protocol falls back to FTP.
 					default:
 					case 0:
-						proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Ftp;
+						proto = VSPhpRemoteProtocol.FTP;
 						break;
 					case 1:
-						proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Sftp;
+						proto = VSPhpRemoteProtocol.SFTP;
 						break;
 					case 2:
-						proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Ftps;
+						proto = VSPhpRemoteProtocol.FTPS;
 						break;
 				}
 
@@ -950,15 +950,15 @@ namespace Lorronex.Vs.Php.Wizards
 
 				if (this.serverType.SelectedIndex == 0)
 				{
-					proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Ftp;
+					proto = VSPhpRemoteProtocol.FTP;
 				}
 				else if (this.serverType.SelectedIndex == 1)
 				{
-					proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Sftp;
+					proto = VSPhpRemoteProtocol.SFTP;
 				}
 				else if (this.serverType.SelectedIndex == 2)
 				{
-					proto = VSPhpRemoteProtocol.VSPhpRemoteProtocol_Ftps;
+					proto = VSPhpRemoteProtocol.FTPS;
 				}
 				else
 				{
@@ -1058,7 +1058,7 @@ namespace Lorronex.Vs.Php.Wizards
 					}
 				}
 
-				if (this.wizardMode == RemoteProjectWizardMode.New)
+				if (this.wizardMode == RemoteProjectWizardMode.Remote)
 				{
 					// Parsing first sends a malformed root URL to the UriFormatException handler,
 					// which focuses rootUrl. Import mode hides rootUrl and never reaches this.

@@ -2,6 +2,7 @@ using System;
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Runtime.InteropServices;
 using EnvDTE;
+using Constants = EnvDTE.Constants;
 using System.Security.Permissions;
 using System.Security;
 using System.Windows.Forms;
@@ -29,7 +30,7 @@ namespace Lorronex.Vs.Php.Wizards
 
     #region IDTWizard Members
 
-    public void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref EnvDTE.wizardResult retval)
+    public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref EnvDTE.wizardResult retval)
     {
       bool createSolution;
       string solutionName;

@@ -6,6 +6,7 @@ using EnvDTE;
 using Divelements.WizardFramework;
 using Lorronex.Vs.Php.Utils;
 using Lorronex.Vs.Php.Wizards.Properties;
+using Lorronex.Vs.Php.ConfigurationManager;
 
 namespace Lorronex.Vs.Php.Wizards
 {
@@ -24,7 +25,7 @@ namespace Lorronex.Vs.Php.Wizards
 		/// This is the entry point called by Visual Studio. It reports Cancel when the dialog is
 		/// not confirmed.
 		/// </summary>
-		public void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+		public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
 		{
 			Trace.WriteLine("Executing ProjectFromRemoteServer wizard");
 			// The mode text is parsed ignoring case. A value that is not a member throws before

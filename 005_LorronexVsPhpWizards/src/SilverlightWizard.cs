@@ -17,7 +17,7 @@ namespace Lorronex.Vs.Php.Wizards
     public class SilverlightWizard : IDTWizard
     {
         public void Execute(System.Object Application,
-            int hwndOwner,
+            IntPtr hwndOwner,
             ref object[] ContextParams,
             ref object[] CustomParams,
             ref EnvDTE.wizardResult retval)

@@ -183,7 +183,7 @@ namespace Lorronex.Vs.Php.Wizards {
     internal class IISProjectWizardImpl : GenericProjectWizardImpl {
         
         public IISProjectWizardImpl(object Application, object[] ContextParams, object[] CustomParams) : 
-                base(Application, ContextParams, CustomParams, ProjectType.Local) {
+                base(Application, ContextParams, CustomParams, ProjectType.ProjectType_Local) {
         }
         public override string TemplatePath {
             get {
@@ -270,14 +270,14 @@ namespace Lorronex.Vs.Php.Wizards {
 
     [GuidAttribute("F633A50E-98D5-4398-8377-488B2772035E"), ComVisibleAttribute(true)]
     public class SimpleProjectWizard : IDTWizard {
-        public void Execute(Object Application, int hwndOwner, ref Object[] ContextParams,
+        public void Execute(Object Application, IntPtr hwndOwner, ref Object[] ContextParams,
                 ref Object[] CustomParams, ref wizardResult retval) {
             Trace.WriteLine("Executing SimpleProjectWizard wizard");
             // Enum.Parse throws when the template's project type name matches no ProjectType
             // member; this happens before any project work starts.
             ProjectType pt = ((ProjectType)Enum.Parse(typeof(ProjectType), ((string) CustomParams[1])));
             GenericProjectWizardImpl impl;
-            if (pt == ProjectType.IIS) {
+            if (pt == ProjectType.ProjectType_IIS) {
                 impl = new IISProjectWizardImpl(Application, ContextParams, CustomParams);
             }
             else {

@@ -1,0 +1,7 @@
+<?php
+$$INCLUDE$$
+
+class $$MYCLASS$$ $$PARENT$$
+{
+}
+?>
