@@ -23,10 +23,11 @@ regval() {
 # IIS stand-in: the run's own copy of its windows folder; runs set windir to it.
 [ -d "$RUN/windows" ] || cp -r "$top/stubs/iis/windows" "$RUN/windows"
 
-for d in "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
+for d in "$top"/00*/bin/Debug/net48 "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
+cp -r "$top/005_LorronexVsPhpWizards/ProjectTemplates" "$INSTALL"
 
 regval LocalMachine 'Software\Lorronex.Software\VS.Php\V2.4\2008' InstallDir string "$INSTALL"
-regval LocalMachine 'SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS' EnvironmentPath string "${INSTALL}devenv.exe"
+regval LocalMachine 'SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS' EnvironmentPath string "${INSTALL}VsHost.exe"
 # Updater: feed address, installed version, check preference and the last check (Updater.RegPath).
 SE='Software\Lorronex.Software\VS.Php\V2.4\SE'
 regval LocalMachine "$SE" CheckUrl string "http://127.0.0.1:8765/feed.xml"

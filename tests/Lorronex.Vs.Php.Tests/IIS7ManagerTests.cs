@@ -13,7 +13,7 @@ namespace Lorronex.Vs.Php.Tests
     public static string CopyIIS()
     {
       string windows = Path.Combine(TestEnv.NewDir(), "windows");
-      string stub = Path.GetFullPath(Path.Combine(TestEnv.BinDir, "../../../../../stubs/iis/windows"));
+      string stub = Path.Combine(TestEnv.Repo, "stubs/iis/windows");
       Process.Start("cp", "-r \"" + stub + "\" \"" + windows + "\"").WaitForExit();
       Environment.SetEnvironmentVariable("windir", windows);
       return windows;

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +15,14 @@ namespace Lorronex.Vs.Php.Tests
   static class TestEnv
   {
     public static string BinDir = AppDomain.CurrentDomain.BaseDirectory;
+    public static string Repo = Path.GetFullPath(Path.Combine(BinDir, "../../../../.."));
+
+    // Points the product's InstallDir at the wizards' folder, which holds ProjectTemplates.
+    public static void SeedInstallDir()
+    {
+      using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Lorronex.Software\VS.Php\V2.4\2008"))
+        k.SetValue("InstallDir", Path.Combine(Repo, "005_LorronexVsPhpWizards") + "/");
+    }
 
     public static string NewDir()
     {
@@ -43,6 +54,61 @@ namespace Lorronex.Vs.Php.Tests
       File.WriteAllText(script, "#!/bin/sh\nfor a in \"$@\"; do echo \"$a\"; done > \"$(dirname \"$0\")/args.txt\"\n");
       Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
       return script;
+    }
+    }
+
+  /// <summary>
+  /// Answers the windows a call opens, in order: a WinForms timer on the test's thread ticks inside
+  /// their modal loops and hands the newest open form to the next step until that step returns true.
+  /// </summary>
+  class Ui : IDisposable
+  {
+    private readonly Timer timer = new Timer();
+    private readonly Queue<Func<Form, bool>> steps;
+    public readonly List<string> Messages = new List<string>();
+
+    public Ui()
+    {
+      this.steps = new Queue<Func<Form, bool>>();
+      timer.Interval = 100;
+      timer.Tick += delegate
+      {
+        Form[] forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
+        if (forms.Length > 0 && this.steps.Count > 0 && this.steps.Peek()(forms[forms.Length - 1]))
+          this.steps.Dequeue();
+      };
+      timer.Start();
+    }
+
+    public int Pending { get { return steps.Count; } }
+
+    public Ui Then(Func<Form, bool> step)
+    {
+      steps.Enqueue(step);
+      return this;
+    }
+
+    public Ui ThenAnswer(DialogResult answer)
+    {
+      return Then(Answer(answer));
+    }
+
+    /// <summary>A message box: its text is recorded and it closes with the given answer.</summary>
+    public Func<Form, bool> Answer(DialogResult answer)
+    {
+      return form =>
+      {
+        if (form.GetType().Name != "MessageBoxForm")
+          return false;
+        Messages.Add((string)form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form));
+        form.DialogResult = answer;
+        return true;
+      };
+    }
+
+    public void Dispose()
+    {
+      timer.Dispose();
     }
   }
 }
