@@ -15,6 +15,7 @@ namespace Divelements.WizardFramework
   public class Wizard : UserControl
   {
     private WizardPage selectedPage;
+    private readonly System.Collections.Generic.List<WizardPage> pages = new System.Collections.Generic.List<WizardPage>();
     private Panel header;
     private Panel buttonBar;
     private Button backButton;
@@ -40,10 +41,10 @@ namespace Divelements.WizardFramework
       buttonBar = new Panel();
       buttonBar.Dock = DockStyle.Bottom;
       buttonBar.Height = 44;
-      backButton = AddButton("< &Back", 4);
-      nextButton = AddButton("&Next >", 3);
-      finishButton = AddButton("&Finish", 2);
-      cancelButton = AddButton("Cancel", 1);
+      backButton = AddButton("backButton", "< &Back", 4);
+      nextButton = AddButton("nextButton", "&Next >", 3);
+      finishButton = AddButton("finishButton", "&Finish", 2);
+      cancelButton = AddButton("cancelButton", "Cancel", 1);
       backButton.Click += delegate { Move(false); };
       nextButton.Click += delegate { Move(true); };
       finishButton.Click += delegate { DoFinish(); };
@@ -52,9 +53,10 @@ namespace Divelements.WizardFramework
       this.Controls.Add(buttonBar);
     }
 
-    private Button AddButton(string text, int fromRight)
+    private Button AddButton(string name, string text, int fromRight)
     {
       Button button = new Button();
+      button.Name = name;
       button.Text = text;
       button.Size = new Size(80, 26);
       button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -75,6 +77,7 @@ namespace Divelements.WizardFramework
       WizardPage page = e.Control as WizardPage;
       if (page != null)
       {
+        pages.Add(page);
         page.Dock = DockStyle.Fill;
         page.Visible = false;
         page.BringToFront();
@@ -84,29 +87,20 @@ namespace Divelements.WizardFramework
     protected override void OnLoad(EventArgs e)
     {
       base.OnLoad(e);
-      if (selectedPage == null)
+      // The first page added comes first.
+      if (selectedPage == null && pages.Count > 0)
       {
-        foreach (Control control in Controls)
-        {
-          if (control is WizardPage)
-          {
-            ((WizardPage)control).RaiseBeforeDisplay();
-            ShowPage((WizardPage)control);
-            break;
-          }
-        }
+        pages[0].RaiseBeforeDisplay();
+        ShowPage(pages[0]);
       }
     }
 
     private void ShowPage(WizardPage page)
     {
       selectedPage = page;
-      foreach (Control control in Controls)
+      foreach (WizardPage other in pages)
       {
-        if (control is WizardPage)
-        {
-          control.Visible = control == page;
-        }
+        other.Visible = other == page;
       }
       bool last = page.NextPage == null || page is FinishPage;
       backButton.Enabled = page.PreviousPage != null;

@@ -59,51 +59,64 @@ namespace Lorronex.Vs.Php.Tests
 
   /// <summary>
   /// Answers the windows a call opens, in order: a WinForms timer on the test's thread ticks inside
-  /// their modal loops and hands the newest open form to the next step until that step returns true.
+  /// their modal loops; when the newest open form is the one the next step waits for, the step is taken
+  /// off the queue and acts on it. Clicks are posted, so a window they open is answered by a later step.
   /// </summary>
   class Ui : IDisposable
   {
     private readonly Timer timer = new Timer();
-    private readonly Queue<Func<Form, bool>> steps;
+    private readonly Queue<KeyValuePair<Func<Form, bool>, Action<Form>>> steps = new Queue<KeyValuePair<Func<Form, bool>, Action<Form>>>();
     public readonly List<string> Messages = new List<string>();
 
     public Ui()
     {
-      this.steps = new Queue<Func<Form, bool>>();
+      System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
       timer.Interval = 100;
       timer.Tick += delegate
       {
         Form[] forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
-        if (forms.Length > 0 && this.steps.Count > 0 && this.steps.Peek()(forms[forms.Length - 1]))
-          this.steps.Dequeue();
+        // A step that never comes would leave the call waiting: after a minute every window closes.
+        if (clock.Elapsed.TotalSeconds > 60)
+        {
+          foreach (Form form in forms)
+            form.Close();
+          return;
+        }
+        if (forms.Length > 0 && steps.Count > 0 && steps.Peek().Key(forms[forms.Length - 1]))
+          steps.Dequeue().Value(forms[forms.Length - 1]);
       };
       timer.Start();
     }
 
     public int Pending { get { return steps.Count; } }
 
-    public Ui Then(Func<Form, bool> step)
+    /// <summary>Acts on the next form of type T.</summary>
+    public Ui Then<T>(Action<T> act) where T : Form
     {
-      steps.Enqueue(step);
+      steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T, f => act((T)f)));
       return this;
     }
 
+    /// <summary>The next message box: its text is recorded and it closes with the given answer.</summary>
     public Ui ThenAnswer(DialogResult answer)
     {
-      return Then(Answer(answer));
-    }
-
-    /// <summary>A message box: its text is recorded and it closes with the given answer.</summary>
-    public Func<Form, bool> Answer(DialogResult answer)
-    {
-      return form =>
+      steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f.GetType().Name == "MessageBoxForm", form =>
       {
-        if (form.GetType().Name != "MessageBoxForm")
-          return false;
         Messages.Add((string)form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form));
         form.DialogResult = answer;
-        return true;
-      };
+      }));
+      return this;
+    }
+
+    public static T Find<T>(Control parent, string name) where T : Control
+    {
+      return (T)parent.Controls.Find(name, true)[0];
+    }
+
+    public static void Click(Control parent, string button)
+    {
+      Button target = Find<Button>(parent, button);
+      parent.BeginInvoke(new MethodInvoker(target.PerformClick));
     }
 
     public void Dispose()

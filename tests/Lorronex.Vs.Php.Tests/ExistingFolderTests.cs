@@ -1,0 +1,133 @@
+using System.IO;
+using System.Windows.Forms;
+using Divelements.WizardFramework;
+using EnvDTE;
+using Lorronex.Vs.Php.Wizards;
+using VsHost;
+using Xunit;
+
+namespace Lorronex.Vs.Php.Tests
+{
+  // NewProjectInExistingFolder through Execute with the IDE stand-in; the tests fill in its dialog.
+  public class ExistingFolderTests
+  {
+    static string Folder()
+    {
+      string folder = TestEnv.NewDir();
+      Directory.CreateDirectory(Path.Combine(folder, "lib"));
+      Directory.CreateDirectory(Path.Combine(folder, "cache"));
+      File.WriteAllText(Path.Combine(folder, "index.php"), "<?php echo 1;");
+      File.WriteAllText(Path.Combine(folder, "lib/a.php"), "a");
+      File.WriteAllText(Path.Combine(folder, "cache/c.php"), "c");
+      return folder;
+    }
+
+    static string Page(Form form)
+    {
+      return Ui.Find<Wizard>(form, "wizardControl").SelectedPage.Name;
+    }
+
+    static void Set(Form form, string box, string text)
+    {
+      Ui.Find<TextBox>(form, box).Text = text;
+    }
+
+    // Steps on the dialog: each sets what it names, then clicks.
+    static Ui Step(Ui ui, System.Action<NewProjectInExistingFolderWizard> act, string button)
+    {
+      return ui.Then<NewProjectInExistingFolderWizard>(form => { act(form); Ui.Click(form, button); });
+    }
+
+    [Fact]
+    public void FilledInDialogCreatesProject()
+    {
+      TestEnv.SeedInstallDir();
+      string folder = Folder();
+      HostDte dte = new HostDte();
+      bool nameShown = false;
+      string pageAfterErrors = null;
+      int folderCount = 0;
+      bool allChecked = false;
+      using (Ui ui = new Ui())
+      {
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Set(form, "locationTextBox", folder + "/missing"); }, "nextButton");
+        ui.ThenAnswer(DialogResult.OK);
+        Step(ui, form => { Set(form, "locationTextBox", folder); Set(form, "projectNameTextBox", "a/b"); }, "nextButton");
+        ui.ThenAnswer(DialogResult.OK);
+        Step(ui, form => { pageAfterErrors = Page(form); Set(form, "projectNameTextBox", "Demo"); }, "nextButton");
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form =>
+        {
+          ListView folders = Ui.Find<ListView>(form, "ignoreDirListView");
+          folderCount = folders.Items.Count;
+          allChecked = folders.Items[0].Checked && folders.Items[1].Checked;
+          folders.Items[0].Checked = false;
+        }, "nextButton");
+        Step(ui, form => { }, "finishButton");
+        Assert.Equal(wizardResult.wizardResultSuccess, Host.Run("NewProjectInExistingFolder", dte, Host.NewProjectContext(folder, null), new object[0]));
+        Assert.Equal(0, ui.Pending);
+        Assert.Equal(new[] { "The folder does not exist.", "The project name is not valid." }, ui.Messages);
+      }
+      Assert.True(nameShown);
+      Assert.Equal("locationPage", pageAfterErrors);
+      Assert.Equal(2, folderCount);
+      Assert.True(allChecked);
+      Assert.True(File.Exists(Path.Combine(folder, "Demo.sln")));
+      Assert.Equal("cache", File.ReadAllText(Path.Combine(folder, ".vsphpignore")).Trim());
+      PhpProject project = new PhpProject(Path.Combine(folder, "Demo.phpproj"), null);
+      Assert.Equal("empty_php5_2_project", project.Settings["Template"]);
+      Assert.Equal("ProjectType_Local", project.Settings["ProjectType"]);
+      Assert.Equal("index.php", project.Settings["StartPage"]);
+      Assert.Equal(new[] { "index.php", "lib/a.php" }, project.Files);
+      Assert.Equal(new[] { Path.Combine(folder, "index.php") }, dte.Opened);
+    }
+
+    [Fact]
+    public void CommandLineTypeForcesItsTemplate()
+    {
+      TestEnv.SeedInstallDir();
+      string folder = Folder();
+      bool nameShown = true;
+      string platform = null;
+      using (Ui ui = new Ui())
+      {
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Set(form, "locationTextBox", folder); }, "nextButton");
+        Step(ui, form => { Ui.Find<ComboBox>(form, "projectType").SelectedIndex = 1; platform = Ui.Find<ComboBox>(form, "platformList").Text; }, "nextButton");
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => { }, "finishButton");
+        Assert.Equal(wizardResult.wizardResultSuccess, Host.Run("NewProjectInExistingFolder", new HostDte(), Host.NewProjectContext(folder, "Tool"), new object[0]));
+      }
+      Assert.False(nameShown);
+      Assert.Equal("PHP 5.3", platform);
+      PhpProject project = new PhpProject(Path.Combine(folder, "Tool.phpproj"), null);
+      Assert.Equal("empty_cli_project", project.Settings["Template"]);
+      Assert.Equal("ProjectType_Cli", project.Settings["ProjectType"]);
+    }
+
+    [Fact]
+    public void ExistingProjectAndCancel()
+    {
+      TestEnv.SeedInstallDir();
+      string folder = Folder();
+      File.WriteAllText(Path.Combine(folder, "Demo.phpproj"), "<Project />");
+      using (Ui ui = new Ui())
+      {
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => Set(form, "locationTextBox", folder), "nextButton");
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => { }, "finishButton");
+        ui.ThenAnswer(DialogResult.OK);
+        Assert.Equal(wizardResult.wizardResultFailure, Host.Run("NewProjectInExistingFolder", new HostDte(), Host.NewProjectContext(folder, "Demo"), new object[0]));
+        Assert.Equal(new[] { "A project of the same name already exists in this folder." }, ui.Messages);
+        Assert.False(File.Exists(Path.Combine(folder, "Demo.sln")));
+        Assert.False(File.Exists(Path.Combine(folder, ".vsphpignore")));
+
+        Step(ui, form => { }, "cancelButton");
+        Assert.Equal(wizardResult.wizardResultCancel, Host.Run("NewProjectInExistingFolder", new HostDte(), Host.NewProjectContext(folder, "Demo"), new object[0]));
+      }
+    }
+  }
+}
