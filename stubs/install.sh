@@ -25,9 +25,14 @@ regval() {
 
 for d in "$top"/00*/bin/Debug/net48 "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
 cp -r "$top/005_LorronexVsPhpWizards/ProjectTemplates" "$INSTALL"
+cp "$top"/005_LorronexVsPhpWizards/elevated/bin/Debug/net48/vsphp-elevated.exe* "$INSTALL"
+# The bundled PHP's configuration files (the IIS wizards point projects at them).
+for v in "PHP 5.2" "PHP 5.3"; do mkdir -p "$INSTALL$v"; touch "$INSTALL$v/php.ini"; done
 
 regval LocalMachine 'Software\Lorronex.Software\VS.Php\V2.4\2008' InstallDir string "$INSTALL"
 regval LocalMachine 'SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS' EnvironmentPath string "${INSTALL}VsHost.exe"
+# IIS 7 is installed (the IIS project wizard checks this).
+regval LocalMachine 'SOFTWARE\Microsoft\InetStp' MajorVersion int 7
 # Updater: feed address, installed version, check preference and the last check (Updater.RegPath).
 SE='Software\Lorronex.Software\VS.Php\V2.4\SE'
 regval LocalMachine "$SE" CheckUrl string "http://127.0.0.1:8765/feed.xml"
