@@ -32,7 +32,7 @@ HOME="${HOME}" cert-sync --user "$RUN/ssl/ca.pem" >/dev/null 2>&1
 
 # The FTP servers run as the local user, so that files are the same user's under every protocol.
 chmod 644 "$RUN/ssl/server.key"
-runuser -u vsphp -- /usr/bin/python3 "$top/stubs/ftpd.py" "$FTPROOT" vsphp vsphp-secret 2121 9990 "$RUN/ssl/server.pem" "$RUN/ssl/server.key" > "$RUN/logs/ftp.log" 2>&1 &
+setpriv --reuid=vsphp --regid=vsphp --init-groups /usr/bin/python3 "$top/stubs/ftpd.py" "$FTPROOT" vsphp vsphp-secret 2121 9990 "$RUN/ssl/server.pem" "$RUN/ssl/server.key" > "$RUN/logs/ftp.log" 2>&1 &
 echo $! >> "$RUN/servers.pid"
 
 [ -f "$RUN/ssh/host_key" ] || ssh-keygen -q -t ed25519 -N '' -f "$RUN/ssh/host_key"
@@ -49,7 +49,6 @@ AllowUsers vsphp
 Subsystem sftp internal-sftp
 CONF
 /usr/sbin/sshd -f "$RUN/ssh/sshd_config" -E "$RUN/logs/sshd.log"
-cat "$RUN/ssh/sshd.pid" >> "$RUN/servers.pid" 2>/dev/null
 
 php -S 127.0.0.1:8766 -t "$FTPROOT" > "$RUN/logs/php.log" 2>&1 &
 echo $! >> "$RUN/servers.pid"
@@ -60,3 +59,5 @@ for port in 8765 2121 9990 2222 8766; do
     sleep 0.2
   done
 done
+# sshd writes its pid once it listens.
+cat "$RUN/ssh/sshd.pid" >> "$RUN/servers.pid" 2>/dev/null

@@ -15,7 +15,9 @@ namespace Lorronex.Vs.Php.Tests
     public static RemoteServer Connect(VSPhpRemoteProtocol protocol, int port, string directory, string localPath)
     {
       RemoteServer server = new RemoteServer();
-      server.Init(protocol, "127.0.0.1", port, "vsphp", "vsphp-secret", directory, "", localPath);
+      // A refused log-on would bring up the credentials dialog: the Ui closes it after a minute.
+      using (new Ui())
+        server.Init(protocol, "127.0.0.1", port, "vsphp", "vsphp-secret", directory, "", localPath);
       return server;
     }
 
