@@ -23,7 +23,7 @@ regval() {
 # IIS stand-in: the run's own copy of its windows folder; runs set windir to it.
 [ -d "$RUN/windows" ] || cp -r "$top/stubs/iis/windows" "$RUN/windows"
 
-for d in "$top"/00*/bin/Debug/net48 "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
+for d in "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48 "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
 cp -r "$top/005_LorronexVsPhpWizards/ProjectTemplates" "$INSTALL"
 cp "$top"/005_LorronexVsPhpWizards/elevated/bin/Debug/net48/vsphp-elevated.exe* "$INSTALL"
 # The bundled PHP's configuration files (the IIS wizards point projects at them).

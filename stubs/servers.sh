@@ -11,7 +11,7 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 RUN=$(mkdir -p "${1:-$top/run}" && cd "${1:-$top/run}" && pwd)
 mkdir -p "$RUN/logs"
 
-(cd "$top/stubs/update" && exec python3 -m http.server 8765 --bind 127.0.0.1) > "$RUN/logs/update.log" 2>&1 &
+(cd "$top/stubs/update" && exec /usr/bin/python3 -m http.server 8765 --bind 127.0.0.1) > "$RUN/logs/update.log" 2>&1 &
 echo $! >> "$RUN/servers.pid"
 
 FTPROOT="$RUN/ftproot"

@@ -13,13 +13,14 @@ namespace Lorronex.Vs.Php.RemoteServices
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
     private RemoteServer server;
+    private string selectedPath;
 
     public RemoteFolderDialog(RemoteServer server, string startPath)
     {
       InitializeComponent();
       this.server = server;
       TreeNode root = new TreeNode(startPath);
-      root.Tag = startPath;
+      root.Tag = selectedPath = startPath;
       root.Nodes.Add("");
       this.folderTree.Nodes.Add(root);
       this.folderTree.SelectedNode = root;
@@ -28,7 +29,12 @@ namespace Lorronex.Vs.Php.RemoteServices
 
     public string SelectedPath
     {
-      get { return (string)this.folderTree.SelectedNode.Tag; }
+      get { return selectedPath; }
+    }
+
+    private void folderTree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
+    {
+      selectedPath = (string)e.Node.Tag;
     }
 
     private void folderTree_BeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
@@ -59,6 +65,7 @@ namespace Lorronex.Vs.Php.RemoteServices
       this.folderTree.Size = new System.Drawing.Size(320, 260);
       this.folderTree.TabIndex = 0;
       this.folderTree.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.folderTree_BeforeExpand);
+      this.folderTree.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.folderTree_AfterSelect);
       // 
       // okButton
       // 
