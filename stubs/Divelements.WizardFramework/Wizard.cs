@@ -271,7 +271,10 @@ namespace Divelements.WizardFramework
       base.OnPaint(e);
       Icon shown = icon == SystemIconType.Warning ? SystemIcons.Warning : icon == SystemIconType.Error ? SystemIcons.Error : icon == SystemIconType.Question ? SystemIcons.Question : SystemIcons.Information;
       e.Graphics.DrawIcon(shown, new Rectangle(0, 0, 24, 24));
-      e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), new RectangleF(32, 4, Width - 32, Height - 4));
+      using (Brush brush = new SolidBrush(ForeColor))
+      {
+        e.Graphics.DrawString(Text, Font, brush, new RectangleF(32, 4, Width - 32, Height - 4));
+      }
     }
   }
 }

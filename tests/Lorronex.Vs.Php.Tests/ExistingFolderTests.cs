@@ -1,6 +1,5 @@
 using System.IO;
 using System.Windows.Forms;
-using Divelements.WizardFramework;
 using EnvDTE;
 using Lorronex.Vs.Php.Wizards;
 using VsHost;
@@ -22,15 +21,7 @@ namespace Lorronex.Vs.Php.Tests
       return folder;
     }
 
-    static string Page(Form form)
-    {
-      return Ui.Find<Wizard>(form, "wizardControl").SelectedPage.Name;
-    }
 
-    static void Set(Form form, string box, string text)
-    {
-      Ui.Find<TextBox>(form, box).Text = text;
-    }
 
     // Steps on the dialog: each sets what it names, then clicks.
     static Ui Step(Ui ui, System.Action<NewProjectInExistingFolderWizard> act, string button)
@@ -51,11 +42,11 @@ namespace Lorronex.Vs.Php.Tests
       using (Ui ui = new Ui())
       {
         Step(ui, form => { }, "nextButton");
-        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Set(form, "locationTextBox", folder + "/missing"); }, "nextButton");
+        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Ui.Set(form, "locationTextBox", folder + "/missing"); }, "nextButton");
         ui.ThenAnswer(DialogResult.OK);
-        Step(ui, form => { Set(form, "locationTextBox", folder); Set(form, "projectNameTextBox", "a/b"); }, "nextButton");
+        Step(ui, form => { Ui.Set(form, "locationTextBox", folder); Ui.Set(form, "projectNameTextBox", "a/b"); }, "nextButton");
         ui.ThenAnswer(DialogResult.OK);
-        Step(ui, form => { pageAfterErrors = Page(form); Set(form, "projectNameTextBox", "Demo"); }, "nextButton");
+        Step(ui, form => { pageAfterErrors = Ui.Page(form, "wizardControl"); Ui.Set(form, "projectNameTextBox", "Demo"); }, "nextButton");
         Step(ui, form => { }, "nextButton");
         Step(ui, form =>
         {
@@ -93,7 +84,7 @@ namespace Lorronex.Vs.Php.Tests
       using (Ui ui = new Ui())
       {
         Step(ui, form => { }, "nextButton");
-        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Set(form, "locationTextBox", folder); }, "nextButton");
+        Step(ui, form => { nameShown = Ui.Find<TextBox>(form, "projectNameTextBox").Visible; Ui.Set(form, "locationTextBox", folder); }, "nextButton");
         Step(ui, form => { Ui.Find<ComboBox>(form, "projectType").SelectedIndex = 1; platform = Ui.Find<ComboBox>(form, "platformList").Text; }, "nextButton");
         Step(ui, form => { }, "nextButton");
         Step(ui, form => { }, "finishButton");
@@ -115,7 +106,7 @@ namespace Lorronex.Vs.Php.Tests
       using (Ui ui = new Ui())
       {
         Step(ui, form => { }, "nextButton");
-        Step(ui, form => Set(form, "locationTextBox", folder), "nextButton");
+        Step(ui, form => Ui.Set(form, "locationTextBox", folder), "nextButton");
         Step(ui, form => { }, "nextButton");
         Step(ui, form => { }, "nextButton");
         Step(ui, form => { }, "finishButton");

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using Divelements.WizardFramework;
 using EnvDTE;
 using Lorronex.Vs.Php.Wizards;
 using Microsoft.Win32;
@@ -107,7 +106,7 @@ namespace Lorronex.Vs.Php.Tests
         ui.ThenAnswer(DialogResult.OK);
         Step(ui, form => { stripped = Ui.Find<TextBox>(form, "vdirName").Text; Ui.Find<TextBox>(form, "vdirName").Text = "taken"; }, "nextButton");
         ui.ThenAnswer(DialogResult.OK);
-        Step(ui, form => page = Ui.Find<Wizard>(form, "wizard").SelectedPage.Name, "cancelButton");
+        Step(ui, form => page = Ui.Page(form, "wizard"), "cancelButton");
         Assert.Equal(DialogResult.Cancel, wizard.ShowDialog());
         Assert.Equal(3, ui.Messages.Count);
         Assert.Contains("enter the name", ui.Messages[0]);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Divelements.WizardFramework;
 using EnvDTE;
 using Lorronex.Vs.Php.RemoteServices;
 using Lorronex.Vs.Php.Wizards;
@@ -33,19 +32,15 @@ namespace Lorronex.Vs.Php.Tests
       return ui.Then<NewProjectFromRemoteServerWizard>(form => { act(form); Ui.Click(form, "nextButton"); });
     }
 
-    static void Set(Form form, string box, string text)
-    {
-      Ui.Find<TextBox>(form, box).Text = text;
-    }
 
     static Ui Server(Ui ui, string server, string password)
     {
       return Step(ui, form =>
       {
-        Set(form, "serverName", server);
+        Ui.Set(form, "serverName", server);
         Ui.Find<ComboBox>(form, "serverType").SelectedIndex = 0;
-        Set(form, "userName", "vsphp");
-        Set(form, "password", password);
+        Ui.Set(form, "userName", "vsphp");
+        Ui.Set(form, "password", password);
       });
     }
 
@@ -65,7 +60,7 @@ namespace Lorronex.Vs.Php.Tests
       {
         Step(ui, form => { });
         Server(ui, "127.0.0.1:2121", "vsphp-secret");
-        Step(ui, form => { Set(form, "remotePath", site); Set(form, "rootUrl", Http + site); });
+        Step(ui, form => { Ui.Set(form, "remotePath", site); Ui.Set(form, "rootUrl", Http + site); });
         Step(ui, form =>
         {
           ListView list = Ui.Find<ListView>(form, "phpModulesListView");
@@ -108,7 +103,7 @@ namespace Lorronex.Vs.Php.Tests
       {
         Step(ui, form => { });
         Server(ui, "127.0.0.1:2121", "vsphp-secret");
-        Step(ui, form => { Set(form, "remotePath", site); Set(form, "rootUrl", Http + site); });
+        Step(ui, form => { Ui.Set(form, "remotePath", site); Ui.Set(form, "rootUrl", Http + site); });
         Step(ui, form => { });
         Step(ui, form => { });
         ui.Then<NewProjectFromRemoteServerWizard>(form => Ui.Click(form, "finishButton"));
@@ -132,7 +127,7 @@ namespace Lorronex.Vs.Php.Tests
       {
         Step(ui, form => { });
         Server(ui, "127.0.0.1:2121", "vsphp-secret");
-        Step(ui, form => Set(form, "remotePath", site));
+        Step(ui, form => Ui.Set(form, "remotePath", site));
         Step(ui, form => Ui.Find<ComboBox>(form, "platformList").SelectedIndex = 1);
         ui.Then<NewProjectFromRemoteServerWizard>(form => Ui.Click(form, "finishButton"));
         Assert.Equal(wizardResult.wizardResultSuccess, Run(dte, "Import", folder));
@@ -159,14 +154,14 @@ namespace Lorronex.Vs.Php.Tests
         Server(ui, "127.0.0.1:2121", "wrong");
         ui.Then<CredentialsDialog>(dialog =>
         {
-          Set(dialog, "userName", "vsphp");
-          Set(dialog, "password", "vsphp-secret");
+          Ui.Set(dialog, "userName", "vsphp");
+          Ui.Set(dialog, "password", "vsphp-secret");
           Ui.Click(dialog, "okButton");
         });
-        Step(ui, form => { pages[0] = Page(form); Set(form, "remotePath", "relative/path"); }).ThenAnswer(DialogResult.OK);
-        Step(ui, form => { pages[1] = Page(form); Set(form, "remotePath", site + "/missing/child"); }).ThenAnswer(DialogResult.OK);
-        Step(ui, form => { pages[2] = Page(form); Set(form, "remotePath", site + "/site"); Set(form, "rootUrl", "not a url"); }).ThenAnswer(DialogResult.OK);
-        ui.Then<NewProjectFromRemoteServerWizard>(form => { pages[3] = Page(form); Ui.Click(form, "cancelButton"); });
+        Step(ui, form => { pages[0] = Ui.Page(form, "wizardControl"); Ui.Set(form, "remotePath", "relative/path"); }).ThenAnswer(DialogResult.OK);
+        Step(ui, form => { pages[1] = Ui.Page(form, "wizardControl"); Ui.Set(form, "remotePath", site + "/missing/child"); }).ThenAnswer(DialogResult.OK);
+        Step(ui, form => { pages[2] = Ui.Page(form, "wizardControl"); Ui.Set(form, "remotePath", site + "/site"); Ui.Set(form, "rootUrl", "not a url"); }).ThenAnswer(DialogResult.OK);
+        ui.Then<NewProjectFromRemoteServerWizard>(form => { pages[3] = Ui.Page(form, "wizardControl"); Ui.Click(form, "cancelButton"); });
         Assert.Equal(wizardResult.wizardResultCancel, Run(new HostDte(), "Remote", TestEnv.NewDir()));
         Assert.Equal(4, ui.Messages.Count);
         Assert.Equal("Please enter the server name.", ui.Messages[0]);
@@ -177,9 +172,5 @@ namespace Lorronex.Vs.Php.Tests
       Assert.Equal(new[] { "projectLocationPage", "projectLocationPage", "projectLocationPage", "projectLocationPage", null }, pages);
     }
 
-    static string Page(Form form)
-    {
-      return Ui.Find<Wizard>(form, "wizardControl").SelectedPage.Name;
-    }
   }
 }

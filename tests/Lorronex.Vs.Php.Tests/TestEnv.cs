@@ -113,6 +113,17 @@ namespace Lorronex.Vs.Php.Tests
       return (T)parent.Controls.Find(name, true)[0];
     }
 
+    public static void Set(Control parent, string box, string text)
+    {
+      Find<TextBox>(parent, box).Text = text;
+    }
+
+    /// <summary>The name of the page a wizard control shows.</summary>
+    public static string Page(Control parent, string wizard)
+    {
+      return Find<Divelements.WizardFramework.Wizard>(parent, wizard).SelectedPage.Name;
+    }
+
     public static void Click(Control parent, string button)
     {
       Button target = Find<Button>(parent, button);

@@ -19,14 +19,9 @@ namespace Lorronex.Vs.Php.Tests
       return dialog;
     }
 
-    static Control Find(Control parent, string name)
-    {
-      return parent.Controls.Find(name, true)[0];
-    }
-
     static string Shown(TrialWizardDlg dialog)
     {
-      return Find(dialog, "containerPanel").Controls[0].GetType().FullName;
+      return Ui.Find<Control>(dialog, "containerPanel").Controls[0].GetType().FullName;
     }
 
     [Fact]
@@ -35,13 +30,13 @@ namespace Lorronex.Vs.Php.Tests
       using (TrialWizardDlg dialog = Show(10))
       {
         Assert.Equal("Lorronex.Vs.Php.Wizards.Trial.TrialActive", Shown(dialog));
-        Assert.Equal("20", Find(dialog, "daysLeft").Text);
+        Assert.Equal("20", Ui.Find<Control>(dialog, "daysLeft").Text);
       }
       using (TrialWizardDlg dialog = Show(40))
       {
         Assert.Equal("Lorronex.Vs.Php.Wizards.Trial.TrialExpired", Shown(dialog));
-        Assert.Equal("0", Find(dialog, "daysLeft").Text);
-        Assert.Equal(Color.Maroon, Find(dialog, "daysLeftBlock").BackColor);
+        Assert.Equal("0", Ui.Find<Control>(dialog, "daysLeft").Text);
+        Assert.Equal(Color.Maroon, Ui.Find<Control>(dialog, "daysLeftBlock").BackColor);
       }
     }
 
@@ -66,14 +61,14 @@ namespace Lorronex.Vs.Php.Tests
       using (TrialWizardDlg dialog = Show(1))
       {
         dialog.ShowActivatePage();
-        Find(dialog, "customerName").Text = "Jane";
-        Find(dialog, "serialNumber").Text = "1234-5678";
-        ((Button)Find(dialog, "activateBtn")).PerformClick();
+        Ui.Find<Control>(dialog, "customerName").Text = "Jane";
+        Ui.Find<Control>(dialog, "serialNumber").Text = "1234-5678";
+        Ui.Find<Button>(dialog, "activateBtn").PerformClick();
         Assert.Equal("Lorronex.Vs.Php.Wizards.Trial.ActivatePage", Shown(dialog));
-        Assert.True(Find(dialog, "errorMessage").Visible);
-        Assert.True(Find(dialog, "linkRequestLicense").Visible);
-        Assert.False(Find(dialog, "infoMessage").Visible);
-        Assert.DoesNotContain("{0}", Find(dialog, "errorMessage").Text);
+        Assert.True(Ui.Find<Control>(dialog, "errorMessage").Visible);
+        Assert.True(Ui.Find<Control>(dialog, "linkRequestLicense").Visible);
+        Assert.False(Ui.Find<Control>(dialog, "infoMessage").Visible);
+        Assert.DoesNotContain("{0}", Ui.Find<Control>(dialog, "errorMessage").Text);
       }
     }
   }
