@@ -526,6 +526,7 @@ namespace Lorronex.Vs.Php.Wizards
             {
                 virtualDirList.Visible = false;
                 useExistingVdir.Visible = false;
+                createVdirCheck.Checked = true;
             }
         }
 

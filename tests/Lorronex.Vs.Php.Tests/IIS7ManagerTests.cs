@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Xml;
 using Lorronex.Vs.Php.Utils.IIS;
 using Xunit;
 
@@ -52,6 +53,14 @@ namespace Lorronex.Vs.Php.Tests
       string webConfig = File.ReadAllText(Path.Combine(root, "web.config"));
       Assert.Contains("scriptProcessor=\"C:\\Tools\\php-cgi.exe|-d open_basedir=&quot;C:\\Web&quot;\"", webConfig);
       Assert.Contains("FastCgiModule", webConfig);
+
+      manager.ConfigureWeb(1, "shop", root, "C:\\PHP\\php-cgi.exe");
+      XmlDocument web = new XmlDocument();
+      web.Load(Path.Combine(root, "web.config"));
+      XmlNodeList handlers = web.SelectNodes("/configuration/system.webServer/handlers/*");
+      Assert.Equal(2, handlers.Count);
+      Assert.Equal("remove", handlers[0].Name);
+      Assert.Equal("C:\\PHP\\php-cgi.exe", ((XmlElement)handlers[1]).GetAttribute("scriptProcessor"));
     }
 
     [Fact]

@@ -116,5 +116,30 @@ namespace Lorronex.Vs.Php.Tests
       Assert.Equal("blog", stripped);
       Assert.Equal("virtualDirectoryPage", page);
     }
+
+    [Fact]
+    public void SiteWithoutDirectoriesCreatesOne()
+    {
+      Setup();
+      string project = TestEnv.NewDir();
+      new Lorronex.Vs.Php.Utils.IIS.IIS7Manager("/opt/").ConfigureWeb(1, "Blog", project, "php-cgi");
+      bool create = false, editable = false;
+      string summary = null;
+      IISProjectConfigurationWizard wizard = new IISProjectConfigurationWizard("Blog", project, project, "PHP 5.3");
+      using (Ui ui = new Ui())
+      {
+        Step(ui, form => Ui.Find<CheckBox>(form, "advancedConfiguration").Checked = true, "nextButton");
+        Step(ui, form => Ui.Find<ListBox>(form, "virtualHostList").SelectedValue = 2L, "nextButton");
+        Step(ui, form => { create = Ui.Find<RadioButton>(form, "createVdirCheck").Checked; editable = Ui.Find<TextBox>(form, "vdirName").Enabled; }, "nextButton");
+        Step(ui, form => { }, "nextButton");
+        Step(ui, form => summary = Ui.Find<LinkLabel>(form, "virtualDirectoryLink").Text, "nextButton");
+        Step(ui, form => { }, "finishButton");
+        Assert.Equal(DialogResult.OK, wizard.ShowDialog());
+      }
+      Assert.True(create && editable);
+      Assert.Equal("Blog", summary);
+      Assert.Equal("http://intranet.local:8081/Blog", wizard.RootUrl);
+      Assert.False(new Lorronex.Vs.Php.Utils.IIS.IIS7Manager("/opt/").IsVirtualDirAvailable(2, "Blog"));
+    }
   }
 }

@@ -163,12 +163,13 @@ namespace Lorronex.Vs.Php.Utils.IIS
       XmlElement handlers = GetOrCreate(GetOrCreate(web.DocumentElement, "system.webServer"), "handlers");
       SetPhpHandler(handlers, fastCgiPath.Replace("&quot;", "\""));
       // The server-wide mapping of the same name is removed first, as IIS refuses a second one.
-      if (handlers.SelectSingleNode("remove[@name='" + HandlerName + "']") == null)
+      XmlElement remove = (XmlElement)handlers.SelectSingleNode("remove[@name='" + HandlerName + "']");
+      if (remove == null)
       {
-        XmlElement remove = web.CreateElement("remove");
+        remove = web.CreateElement("remove");
         remove.SetAttribute("name", HandlerName);
-        handlers.PrependChild(remove);
       }
+      handlers.PrependChild(remove);
       web.Save(webConfigPath);
     }
 
