@@ -87,6 +87,8 @@ namespace Lorronex.Vs.Php.BrowserLauncher
 				{
 					int pathsep = browser.LastIndexOf('\\');
 					int ext = browser.LastIndexOf('.');					
+					if (ext <= pathsep)
+						ext = browser.Length;
 					// Takes the file name without extension, e.g. "C:\\b\\firefox.exe" gives
 					// "firefox", the name GetProcessesByName expects.
 					string command = browser.Substring(pathsep + 1, ext - pathsep - 1);

@@ -53,5 +53,14 @@ namespace Lorronex.Vs.Php.Tests
       string[] args = Launch("\"" + script + "\" \"%1\"", true, dir);
       Assert.Equal(new[] { "http://127.0.0.1/index.php" }, args);
     }
+
+    [Fact]
+    public void BrowserWithoutExtensionEndsWithoutErrorBox()
+    {
+      string dir = TestEnv.NewDir();
+      string browser = Path.Combine(dir, "browser");
+      File.Move(TestEnv.BrowserScript(dir), browser);
+      Assert.Equal(new[] { "http://127.0.0.1/index.php" }, Launch(browser, false, dir));
+    }
   }
 }
