@@ -150,6 +150,7 @@ namespace Lorronex.Vs.Php.Updater
             rs = new RequestState();
             rs.Request = request;
             rs.Form = this;
+            rs.Context = System.Threading.SynchronizationContext.Current;
             rs.Writer = new FileStream(fileName, FileMode.Create);
             request.BeginGetResponse(new AsyncCallback(RespCallback), rs);
         }
@@ -159,7 +160,7 @@ namespace Lorronex.Vs.Php.Updater
             try {
                 if (rs.Cancel) {
                     rs.Writer.Close();
-                    rs.Form.Close();
+                    rs.Context.Post(delegate { rs.Form.Close(); }, null);
                     return;
                 }
                 HttpWebRequest req = rs.Request;
@@ -177,8 +178,10 @@ namespace Lorronex.Vs.Php.Updater
             } catch (Exception e) {
                 MessageBox.Show(e.Message, "Download error");
                 rs.Writer.Close();
-                rs.Form.DialogResult = DialogResult.Abort;
-                rs.Form.Close();
+                rs.Context.Post(delegate {
+                    rs.Form.DialogResult = DialogResult.Abort;
+                    rs.Form.Close();
+                }, null);
             }
         }
 
@@ -186,29 +189,35 @@ namespace Lorronex.Vs.Php.Updater
             RequestState rs = (RequestState)asyncResult.AsyncState;
             try {
                 if (rs.Cancel) {
+                    rs.ResponseStream.Close();
                     rs.Writer.Close();
-                    rs.Form.Close();
+                    rs.Context.Post(delegate { rs.Form.Close(); }, null);
                     return;
                 }
 
                 Stream responseStream = rs.ResponseStream;
                 int read = responseStream.EndRead(asyncResult);
                 if (read > 0) {
-                    rs.Form.Step(read);//show progress
+                    rs.Context.Post(delegate { rs.Form.Step(read); }, null);//show progress
 
                     rs.Writer.Write(rs.BufferRead, 0, read); //write to the file.                
                     responseStream.BeginRead(rs.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), rs);
                 } else {
                     responseStream.Close();
                     rs.Writer.Close();
-                    rs.Form.DialogResult = DialogResult.OK;
-                    rs.Form.Close();
+                    rs.Context.Post(delegate {
+                        rs.Form.DialogResult = DialogResult.OK;
+                        rs.Form.Close();
+                    }, null);
                 }
             } catch (Exception e) {
                 MessageBox.Show(e.Message, "Download error");
+                rs.ResponseStream.Close();
                 rs.Writer.Close();
-                rs.Form.DialogResult = DialogResult.Abort;
-                rs.Form.Close();
+                rs.Context.Post(delegate {
+                    rs.Form.DialogResult = DialogResult.Abort;
+                    rs.Form.Close();
+                }, null);
             }
         }
 

@@ -45,6 +45,7 @@ namespace Lorronex.Vs.Php.Updater {
                             } else {
                                 if (contentType == "application/x-msi") {
                                     string tmp = Path.GetTempFileName();
+                                    File.Delete(tmp);
                                     tmp += ".msi";
                                     try {
                                         //downloadProduct
@@ -168,7 +169,7 @@ namespace Lorronex.Vs.Php.Updater {
             RegistryKey lorronex = Registry.LocalMachine.OpenSubKey(Updater.RegPath);
             string versionStr = (string)lorronex.GetValue(versionKeyPref);
 
-            if (versionStr.CompareTo(info.Version) < 0) {
+            if (new Version(versionStr).CompareTo(new Version(info.Version)) < 0) {
                 return true;
             }
 
@@ -194,9 +195,9 @@ namespace Lorronex.Vs.Php.Updater {
                 req.Method = "HEAD";
                 req.UserAgent = "Lorronex.Software Updater Component"; 
            
-                WebResponse response = req.GetResponse();
-
-                return response.ContentType;
+                using (WebResponse response = req.GetResponse()) {
+                    return response.ContentType;
+                }
             } catch (Exception exc) {
                 throw exc;
             } finally {

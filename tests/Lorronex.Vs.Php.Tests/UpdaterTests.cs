@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
 using System.Resources;
 using Lorronex.Vs.Php.Updater;
 using Microsoft.Win32;
@@ -48,6 +50,29 @@ namespace Lorronex.Vs.Php.Tests
       Assert.True(new UpdateManager().CheckIfVersionNew(info));
       Seed(Feed, "2.5.0", "1", "2000-01-01");
       Assert.False(new UpdateManager().CheckIfVersionNew(info));
+      Seed(Feed, "2.9.0", "1", "2000-01-01");
+      info.Version = "2.10.0";
+      Assert.True(new UpdateManager().CheckIfVersionNew(info));
+    }
+
+    [Fact]
+    public void DownloadDialogSavesTheFileFromTheFormsThread()
+    {
+      string file = Path.Combine(TestEnv.NewDir(), "setup.msi");
+      Control.CheckForIllegalCrossThreadCalls = true;
+      try
+      {
+        using (Ui ui = new Ui())
+        using (DownloadDialog dd = new DownloadDialog("http://127.0.0.1:8765/php-tools-setup.msi", file))
+        {
+          Assert.Equal(DialogResult.OK, dd.ShowDialog());
+        }
+      }
+      finally
+      {
+        Control.CheckForIllegalCrossThreadCalls = false;
+      }
+      Assert.Equal(File.ReadAllBytes(Path.Combine(TestEnv.Repo, "stubs/update/php-tools-setup.msi")), File.ReadAllBytes(file));
     }
 
     [Fact]
