@@ -399,10 +399,7 @@ namespace Lorronex.Vs.Php.RemoteServices
     public void PutFile(String localFile, String remoteFile)
     {
       Trace.WriteLine("BasicServer::PutFile");
-      if (!exFTPConnection.IsConnected)
-      {
-        Connect();
-      }
+      CheckConnection();
       exFTPConnection.UploadFile(localFile, CleanPath(remoteFile), false);
     }
 
@@ -460,7 +457,7 @@ namespace Lorronex.Vs.Php.RemoteServices
         Trace.WriteLine("Checking if directory exists: " + this.directory + GetSlash() + remoteFile);
       }
 
-      String cwd = exFTPConnection.ServerDirectory;
+      String cwd = this.directory;
 
       // Fix slashes,
       if (cwd[cwd.Length - 1] != GetSlash())
@@ -581,6 +578,7 @@ namespace Lorronex.Vs.Php.RemoteServices
       Trace.WriteLine("BasicServer::DeleteDirectory");
       try
       {
+        CheckConnection();
         if (this.directory.Length == 0)
         {
           throw new Exception("Remote directory property not set");
@@ -806,14 +804,16 @@ namespace Lorronex.Vs.Php.RemoteServices
     public static bool FilesEqual(String file1, String file2)
     {
       Trace.WriteLine("BasicServer::FilesEqual");
-      Stream str1 = File.OpenRead(file1);
-      Stream str2 = File.OpenRead(file2);
-      System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+      byte[] buffer1;
+      byte[] buffer2;
+      using (Stream str1 = File.OpenRead(file1))
+      using (Stream str2 = File.OpenRead(file2))
+      {
+        System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
 
-      byte[] buffer1 = md5.ComputeHash(str1);
-      byte[] buffer2 = md5.ComputeHash(str2);
-      str1.Close();
-      str2.Close();
+        buffer1 = md5.ComputeHash(str1);
+        buffer2 = md5.ComputeHash(str2);
+      }
 
       string res1 = BitConverter.ToString(buffer1);
       string res2 = BitConverter.ToString(buffer2);

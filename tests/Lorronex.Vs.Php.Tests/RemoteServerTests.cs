@@ -21,6 +21,11 @@ namespace Lorronex.Vs.Php.Tests
       return server;
     }
 
+    static void Drop(BasicServer server)
+    {
+      typeof(BasicServer).GetField("exFTPConnection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(server, null);
+    }
+
     static void PublishJob(VSPhpRemoteProtocol protocol, int port, string remoteRoot)
     {
       string local = TestEnv.NewDir();
@@ -32,6 +37,11 @@ namespace Lorronex.Vs.Php.Tests
 
       server.CreateDirectory(nested, true);
       Assert.True(server.DirectoryExists(nested, true));
+      // A relative name starts at the remote path, wherever an earlier call left the server.
+      server.CreateDirectory("sub");
+      Assert.True(server.DirectoryExists(base_, true));
+      Assert.True(server.DirectoryExists("sub"));
+      Assert.False(server.DirectoryExists("a"));
       server.PutFile("index.php");
       Assert.True(server.FileExists("index.php"));
       DateTime modified = server.FileModifiedTime("index.php", false);
@@ -39,6 +49,11 @@ namespace Lorronex.Vs.Php.Tests
 
       server.DeleteFile("index.php");
       Assert.False(server.FileExists("index.php"));
+      // After a socket error has dropped the connection, the next call connects again.
+      Drop(server);
+      server.PutFile(Path.Combine(local, "index.php"), nested + "/copy.php");
+      Assert.True(server.FileExists("copy.php"));
+      Drop(server);
       server.DeleteDirectory(base_, true);
       Assert.False(server.DirectoryExists(base_, true));
       server.Close();
