@@ -17,10 +17,12 @@ namespace Lorronex.Vs.Php.Utils
     /// <returns>Installation directory of VS.Php</returns>
     public static string GetInstallDir()
     {
-      RegistryKey regKey = GetHKLMRootKey();
-      // This returns null when the value is absent. A non-string value throws
-      // InvalidCastException.
-      return (string)regKey.GetValue("InstallDir");
+      using (RegistryKey regKey = GetHKLMRootKey())
+      {
+        // This returns null when the value is absent. A non-string value throws
+        // InvalidCastException.
+        return (string)regKey.GetValue("InstallDir");
+      }
     }
 
     /// <summary>
@@ -141,9 +143,10 @@ namespace Lorronex.Vs.Php.Utils
     public static string GetDevEnvPath()
     {
       string strDevEnvRegPath = @"SOFTWARE\Microsoft\VisualStudio\9.0\Setup\VS";
-      RegistryKey regKey = Registry.LocalMachine.OpenSubKey(strDevEnvRegPath, false);
-
-      return (string)regKey.GetValue("EnvironmentPath");
+      using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(strDevEnvRegPath, false))
+      {
+        return (string)regKey.GetValue("EnvironmentPath");
+      }
     }
 
     /// <summary>
