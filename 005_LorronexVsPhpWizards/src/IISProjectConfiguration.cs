@@ -73,10 +73,12 @@ namespace Lorronex.Vs.Php.Wizards
         // Process the temporary file for further operation, then delete it
         if (process.ExitCode == 1)
         {
+          File.Delete(outputFilename);
           retval = wizardResult.wizardResultCancel;
         }
         else if (process.ExitCode == 2)
         {
+          File.Delete(outputFilename);
           retval = wizardResult.wizardResultFailure;
         }
         else

@@ -510,8 +510,11 @@ namespace Lorronex.Vs.Php.Wizards
                     introductionPage.NextPage = virtualHostPage;
                 }
                 virtualHostPage.NextPage = virtualDirectoryPage;
+                virtualHostPage.PreviousPage = introductionPage;
                 virtualDirectoryPage.NextPage = fastCGIPage;
+                virtualDirectoryPage.PreviousPage = virtualHostPage;
                 fastCGIPage.NextPage = summaryPage;
+                fastCGIPage.PreviousPage = virtualDirectoryPage;
             }
         }
 
@@ -521,12 +524,17 @@ namespace Lorronex.Vs.Php.Wizards
             virtualDirList.DisplayMember = "Value";
             virtualDirList.ValueMember = "Key";
             // With no existing directories, the reuse option is hidden and only creation stays
-            // available.
+            // available; a site with directories shows it again.
             if (virtualDirList.Items.Count == 0)
             {
                 virtualDirList.Visible = false;
                 useExistingVdir.Visible = false;
                 createVdirCheck.Checked = true;
+            }
+            else
+            {
+                virtualDirList.Visible = true;
+                useExistingVdir.Visible = true;
             }
         }
 
@@ -670,7 +678,7 @@ namespace Lorronex.Vs.Php.Wizards
                         // backslash: "C:\Tools\" + "PHP 5.3" gives C:\Tools\PHP 5.3\php-cgi.exe.
                         string fastCGIpath = String.Format("{0}{1}\\php-cgi.exe", PackageHelper.GetInstallDir(), phpPlatform);
                         string arguments = String.Format("-d open_basedir=\"{0}\"", projectPath);
-                        manager.ConfigureFastCgi(fastCGIpath, arguments, rootPath);
+                        manager.ConfigureFastCgi(fastCGIpath, arguments, projectPath);
                         // A new handler is limited to the project folder by open_basedir and reads
                         // the project's own php.ini.
                         phpIni = String.Format("{0}\\php.ini", projectPath);
@@ -693,6 +701,7 @@ namespace Lorronex.Vs.Php.Wizards
                     MessageBox.Show("Fail to create new FastCGI entry. It will use VS.Php's default FastCGI pool instead. " + ex.Message, PackageHelper.GetProductName(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     defaultFastCGI.Checked = true;
                     newFastCGI.Checked = false;
+                    phpIni = String.Format("{0}{1}\\php.ini", PackageHelper.GetInstallDir(), phpPlatform);
                 }
                 if (useExistingVdir.Checked == false || this.advancedConfiguration.Checked == false)
                 {

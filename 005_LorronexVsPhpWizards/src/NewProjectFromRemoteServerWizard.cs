@@ -1232,8 +1232,9 @@ namespace Lorronex.Vs.Php.Wizards
 						break;
 				}
 
-				// Both slash kinds become '_', so the remote path fits in one local folder name.
-				string project = $"{protocol}_{this.hostname}_{port}_{this.remotePath.Text.Replace('/', '_').Replace('\\', '_')}";
+				// Both slash kinds and a drive colon become '_', so the remote path fits in one local
+				// folder name.
+				string project = $"{protocol}_{this.hostname}_{port}_{this.remotePath.Text.Replace('/', '_').Replace('\\', '_').Replace(':', '_')}";
 				return project;
 			}
 		}

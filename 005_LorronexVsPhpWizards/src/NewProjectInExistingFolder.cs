@@ -86,13 +86,14 @@ namespace Lorronex.Vs.Php.Wizards
           try
           {
             FileInfo info = new FileInfo(destination);
-            // An existing project file is never overwritten; the solution is closed unsaved so no
-            // half-made solution stays open.
+            // An existing project file is never overwritten; a solution the wizard starts is closed
+            // unsaved so no half-made solution stays open, while the user's open one stays.
             if (info.Exists)
             {
               MessageBox.Show(Resources.PROJECT_OF_SAME_NAME_ALREADY_EXISTS, PackageHelper.GetProductName(),
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
-              dte.Solution.Close(false);
+              if (createSolution)
+                dte.Solution.Close(false);
               retval = EnvDTE.wizardResult.wizardResultFailure;
               return;
             }
@@ -201,9 +202,10 @@ namespace Lorronex.Vs.Php.Wizards
           }
           catch (Exception e)
           {
-            // Any failure closes the solution unsaved and deletes the project and ignore files, so
-            // a retry does not stop at the "already exists" check.
-            dte.Solution.Close(false);
+            // Any failure closes a solution the wizard started unsaved and deletes the project and
+            // the ignore file it wrote, so a retry does not stop at the "already exists" check.
+            if (createSolution)
+              dte.Solution.Close(false);
 
             FileInfo info = new FileInfo(destination);
             if (info.Exists)
@@ -211,7 +213,7 @@ namespace Lorronex.Vs.Php.Wizards
               info.Delete();
             }
             info = new FileInfo(wizard.Path + "\\.vsphpignore");
-            if (info.Exists)
+            if (info.Exists && wizard.IgnorePaths.Length > 0)
             {
               info.Delete();
             }

@@ -125,9 +125,11 @@ namespace Lorronex.Vs.Php.Wizards {
 			MatchCollection matches = expr.Matches(match1.Value);
 
 			foreach (Match match in matches) {
-				// Entries are split on ':' and "." is dropped. The Hashtable removes duplicates
-				// across both value cells but does not keep their order.
-				string[] includes = match.Value.Split(':');
+				// Entries are split on ':', or on ';' for a Windows server (".;C:\php\pear"), and "."
+				// is dropped. The Hashtable removes duplicates across both value cells but does not
+				// keep their order.
+				char separator = match.Value.IndexOf(';') >= 0 || Regex.IsMatch(match.Value, "^[A-Za-z]:[\\\\/]") ? ';' : ':';
+				string[] includes = match.Value.Split(separator);
 				foreach (string include in includes) {
 					if (include != ".") {
 						uniqueIncludes[include] = true;

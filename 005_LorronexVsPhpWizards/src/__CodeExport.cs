@@ -143,7 +143,9 @@ namespace Lorronex.Vs.Php.Wizards {
                 return wizardResult.wizardResultSuccess;
             }
             catch (Exception ex) {
-                ((_Solution) ((_DTE) dte).Solution).Close(false);
+                if (this.createNewSolution) {
+                    ((_Solution) ((_DTE) dte).Solution).Close(false);
+                }
                 FileInfo fiProject = new FileInfo(projectFileName);
                 if (fiProject.Exists) {
                     fiProject.Delete();
@@ -253,14 +255,15 @@ namespace Lorronex.Vs.Php.Wizards {
 
         private bool IsIIS7Installed() {
             try {
-                RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp", false);
-                // A missing key or value throws on the cast or the null key, and the catch below
-                // treats that the same as IIS not being installed.
-                int majorVer=(int)iisKey.GetValue("MajorVersion");
-                if (majorVer < 7) {
-                    return false;
+                using (RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp", false)) {
+                    // A missing key or value throws on the cast or the null key, and the catch below
+                    // treats that the same as IIS not being installed.
+                    int majorVer=(int)iisKey.GetValue("MajorVersion");
+                    if (majorVer < 7) {
+                        return false;
+                    }
+                    return true;
                 }
-                return true;
             }
             catch (Exception) {
                 return false;

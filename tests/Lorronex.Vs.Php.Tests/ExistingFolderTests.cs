@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using EnvDTE;
 using Lorronex.Vs.Php.Wizards;
@@ -103,18 +104,35 @@ namespace Lorronex.Vs.Php.Tests
       TestEnv.SeedInstallDir();
       string folder = Folder();
       File.WriteAllText(Path.Combine(folder, "Demo.phpproj"), "<Project />");
+      // Added to the user's open solution, which a failure leaves open.
+      HostDte dte = new HostDte();
+      dte.Solution.AddFromFile(Path.Combine(folder, "Demo.phpproj"), false);
+      object[] context = Host.NewProjectContext(folder, "Demo");
+      context[4] = false;
       using (Ui ui = new Ui())
       {
-        Step(ui, form => { }, "nextButton");
-        Step(ui, form => Ui.Set(form, "locationTextBox", folder), "nextButton");
-        Step(ui, form => { }, "nextButton");
-        Step(ui, form => { }, "nextButton");
-        Step(ui, form => { }, "finishButton");
-        ui.ThenAnswer(DialogResult.OK);
-        Assert.Equal(wizardResult.wizardResultFailure, Host.Run("NewProjectInExistingFolder", new HostDte(), Host.NewProjectContext(folder, "Demo"), new object[0]));
+        // The folder filled in, Finish, then the error box.
+        System.Action fail = () =>
+        {
+          Step(ui, form => { }, "nextButton");
+          Step(ui, form => Ui.Set(form, "locationTextBox", folder), "nextButton");
+          Step(ui, form => { }, "nextButton");
+          Step(ui, form => { }, "nextButton");
+          Step(ui, form => { }, "finishButton");
+          ui.ThenAnswer(DialogResult.OK);
+          Assert.Equal(wizardResult.wizardResultFailure, Host.Run("NewProjectInExistingFolder", dte, context, new object[0]));
+        };
+        fail();
         Assert.Equal(new[] { "A project of the same name already exists in this folder." }, ui.Messages);
         Assert.False(File.Exists(Path.Combine(folder, "Demo.sln")));
         Assert.False(File.Exists(Path.Combine(folder, ".vsphpignore")));
+
+        Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Lorronex.Software\VS.Php\V2.4\2008", true).SetValue("InstallDir", "");
+        context[1] = context[5] = "Other";
+        fail();
+        Assert.Contains("installation folder is not registered", ui.Messages[1]);
+        Assert.Equal("Demo", dte.HostSolution.List.Single().Name);
+        TestEnv.SeedInstallDir();
 
         Step(ui, form => { }, "cancelButton");
         Assert.Equal(wizardResult.wizardResultCancel, Host.Run("NewProjectInExistingFolder", new HostDte(), Host.NewProjectContext(folder, "Demo"), new object[0]));

@@ -120,26 +120,34 @@ namespace Lorronex.Vs.Php.Tests
     [Fact]
     public void SiteWithoutDirectoriesCreatesOne()
     {
-      Setup();
+      string windows = Setup();
       string project = TestEnv.NewDir();
-      new Lorronex.Vs.Php.Utils.IIS.IIS7Manager("/opt/").ConfigureWeb(1, "Blog", project, "php-cgi");
-      bool create = false, editable = false;
+      string root = Directory.CreateDirectory(Path.Combine(project, "www")).FullName;
+      new Lorronex.Vs.Php.Utils.IIS.IIS7Manager("/opt/").ConfigureWeb(1, "Blog", root, "php-cgi");
+      bool create = false, editable = false, reuseShown = false;
       string summary = null;
-      IISProjectConfigurationWizard wizard = new IISProjectConfigurationWizard("Blog", project, project, "PHP 5.3");
+      IISProjectConfigurationWizard wizard = new IISProjectConfigurationWizard("Blog", project, root, "PHP 5.3");
       using (Ui ui = new Ui())
       {
         Step(ui, form => Ui.Find<CheckBox>(form, "advancedConfiguration").Checked = true, "nextButton");
         Step(ui, form => Ui.Find<ListBox>(form, "virtualHostList").SelectedValue = 2L, "nextButton");
-        Step(ui, form => { create = Ui.Find<RadioButton>(form, "createVdirCheck").Checked; editable = Ui.Find<TextBox>(form, "vdirName").Enabled; }, "nextButton");
+        Step(ui, form => { create = Ui.Find<RadioButton>(form, "createVdirCheck").Checked; editable = Ui.Find<TextBox>(form, "vdirName").Enabled; }, "backButton");
+        Step(ui, form => Ui.Find<ListBox>(form, "virtualHostList").SelectedValue = 1L, "nextButton");
+        Step(ui, form => reuseShown = Ui.Find<RadioButton>(form, "useExistingVdir").Visible && Ui.Find<ListBox>(form, "virtualDirList").Visible, "backButton");
+        Step(ui, form => Ui.Find<ListBox>(form, "virtualHostList").SelectedValue = 2L, "nextButton");
         Step(ui, form => { }, "nextButton");
+        Step(ui, form => Ui.Find<RadioButton>(form, "newFastCGI").Checked = true, "nextButton");
         Step(ui, form => summary = Ui.Find<LinkLabel>(form, "virtualDirectoryLink").Text, "nextButton");
         Step(ui, form => { }, "finishButton");
         Assert.Equal(DialogResult.OK, wizard.ShowDialog());
       }
-      Assert.True(create && editable);
+      Assert.True(create && editable && reuseShown);
       Assert.Equal("Blog", summary);
       Assert.Equal("http://intranet.local:8081/Blog", wizard.RootUrl);
       Assert.False(new Lorronex.Vs.Php.Utils.IIS.IIS7Manager("/opt/").IsVirtualDirAvailable(2, "Blog"));
+      // A new handler reads the project's php.ini, from the folder its PHPRC names.
+      Assert.Equal(project + "\\php.ini", wizard.PhpIni);
+      Assert.Contains("<environmentVariable name=\"PHPRC\" value=\"" + project + "\" />", File.ReadAllText(Path.Combine(windows, "system32/inetsrv/config/applicationHost.config")));
     }
   }
 }

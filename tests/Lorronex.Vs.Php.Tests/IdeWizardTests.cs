@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using EnvDTE;
 using VsHost;
@@ -98,12 +99,19 @@ namespace Lorronex.Vs.Php.Tests
       TestEnv.SeedInstallDir();
       HostDte dte = new HostDte();
       string folder = Path.Combine(TestEnv.NewDir(), "Site");
+      // Added to the user's open solution, which the failure leaves open.
+      string mine = Path.Combine(TestEnv.NewDir(), "Mine.phpproj");
+      File.WriteAllText(mine, "<Project />");
+      dte.Solution.AddFromFile(mine, false);
+      object[] context = Host.NewProjectContext(folder, "Site");
+      context[4] = false;
       using (Ui ui = new Ui().ThenAnswer(DialogResult.OK))
       {
-        Assert.Equal(wizardResult.wizardResultFailure, Host.Run("SimpleProjectWizard", dte, Host.NewProjectContext(folder, "Site"), new object[] { "PHP 6", "ProjectType_Local", "WebSite", "index.php" }));
+        Assert.Equal(wizardResult.wizardResultFailure, Host.Run("SimpleProjectWizard", dte, context, new object[] { "PHP 6", "ProjectType_Local", "WebSite", "index.php" }));
         Assert.Contains("PHP 6", ui.Messages[0]);
       }
       Assert.False(File.Exists(Path.Combine(folder, "Site.phpproj")));
+      Assert.Equal("Mine", dte.HostSolution.List.Single().Name);
 
       Directory.CreateDirectory(folder);
       File.WriteAllText(Path.Combine(folder, "Site.phpproj"), "<Project><PropertyGroup><Mine>1</Mine></PropertyGroup></Project>");

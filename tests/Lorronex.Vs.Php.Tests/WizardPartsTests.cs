@@ -47,6 +47,10 @@ namespace Lorronex.Vs.Php.Tests
       Array.Sort(includes);
       Assert.Equal(new object[] { "/usr/lib/pear", "/usr/share/php" }, includes);
       Assert.Equal("Php version 5.2\r\n\r\n*** Module List ***\r\n\r\nModule: curl\r\nModule: xdebug\r\n", analyzer.GetOutput());
+
+      // A Windows server separates its include_path entries with ';'.
+      analyzer.Analyze(PhpInfoPage.Replace(".:/usr/share/php:/usr/lib/pear", ".;C:\\php\\pear").Replace(".:/usr/share/php<", "C:\\php\\pear<"));
+      Assert.Equal(new object[] { "C:\\php\\pear" }, analyzer.IncludeDirs.ToArray());
     }
 
     [Fact]
