@@ -23,9 +23,9 @@ regval() {
 # IIS stand-in: the run's own copy of its windows folder; runs set windir to it.
 [ -d "$RUN/windows" ] || cp -r "$top/stubs/iis/windows" "$RUN/windows"
 
-for d in "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48 "$top"/00*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
-cp -r "$top/005_LorronexVsPhpWizards/ProjectTemplates" "$INSTALL"
-cp "$top"/005_LorronexVsPhpWizards/elevated/bin/Debug/net48/vsphp-elevated.exe* "$INSTALL"
+for d in "$top"/stubs/VisualStudio/VsHost/bin/Debug/net48 "$top"/Lorronex.Vs.Php.*/bin/Debug/net48; do cp -r "$d"/. "$INSTALL"; done
+cp -r "$top/Lorronex.Vs.Php.Wizards/ProjectTemplates" "$INSTALL"
+cp "$top"/Lorronex.Vs.Php.Wizards/elevated/bin/Debug/net48/vsphp-elevated.exe* "$INSTALL"
 # The bundled PHP's configuration files (the IIS wizards point projects at them).
 for v in "PHP 5.2" "PHP 5.3"; do mkdir -p "$INSTALL$v"; touch "$INSTALL$v/php.ini"; done
 

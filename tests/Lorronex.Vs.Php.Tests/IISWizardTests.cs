@@ -51,7 +51,7 @@ namespace Lorronex.Vs.Php.Tests
         ui.ThenAnswer(DialogResult.Yes);
         Basic(ui);
         Assert.Equal(0, Elevated(args));
-        Assert.Equal(new[] { TestEnv.Repo + "/005_LorronexVsPhpWizards/PHP 5.3\\php.ini", "http://127.0.0.1:8080/Blog", "1", "Blog" }, File.ReadAllLines(output));
+        Assert.Equal(new[] { TestEnv.Repo + "/Lorronex.Vs.Php.Wizards/PHP 5.3\\php.ini", "http://127.0.0.1:8080/Blog", "1", "Blog" }, File.ReadAllLines(output));
         Assert.True(File.Exists(Path.Combine(windows, "system32/iisreset.log")));
         Assert.Contains("PHP 5.2\\php-cgi.exe", File.ReadAllText(Path.Combine(windows, "system32/inetsrv/config/applicationHost.config")));
 

@@ -10,7 +10,7 @@ namespace Lorronex.Vs.Php.Tests
   // The wizards run through their Execute with the IDE stand-in (stubs/VisualStudio/VsHost) as the application.
   public class IdeWizardTests
   {
-    static string Templates = Path.Combine(TestEnv.Repo, "005_LorronexVsPhpWizards/ProjectTemplates");
+    static string Templates = Path.Combine(TestEnv.Repo, "Lorronex.Vs.Php.Wizards/ProjectTemplates");
 
     static HostProject NewProject(HostDte dte, string folder)
     {

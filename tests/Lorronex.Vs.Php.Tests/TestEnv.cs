@@ -21,7 +21,7 @@ namespace Lorronex.Vs.Php.Tests
     public static void SeedInstallDir()
     {
       using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Lorronex.Software\VS.Php\V2.4\2008"))
-        k.SetValue("InstallDir", Path.Combine(Repo, "005_LorronexVsPhpWizards") + "/");
+        k.SetValue("InstallDir", Path.Combine(Repo, "Lorronex.Vs.Php.Wizards") + "/");
     }
 
     public static string NewDir()
