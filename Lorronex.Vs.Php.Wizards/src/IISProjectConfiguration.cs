@@ -31,7 +31,7 @@ namespace Lorronex.Vs.Php.Wizards
       {
         IPhpProjCfgProps phpProjCfgProps = (IPhpProjCfgProps)CustomParams[1];
 
-        string installDir = String.Format("{0}vsphp-elevated.exe", PackageHelper.GetInstallDir());
+        string elevatedPath = String.Format("{0}vsphp-elevated.exe", PackageHelper.GetInstallDir());
         string projectPath = (string)ContextParams[3];
         // "C:\Web\" becomes "C:\Web", so the joins and prefix comparison below see no doubled
         // separator.
@@ -55,7 +55,7 @@ namespace Lorronex.Vs.Php.Wizards
         String args = String.Format(argsFormat, EscapeArgument((string)ContextParams[1]), EscapeArgument(projectPath),
           EscapeArgument(physicalPath), EscapeArgument("PHP " + phpProjCfgProps.PhpVersion), EscapeArgument(outputFilename));
         Process process = new Process();        
-        process.StartInfo = new System.Diagnostics.ProcessStartInfo(installDir, args);
+        process.StartInfo = new System.Diagnostics.ProcessStartInfo(elevatedPath, args);
         // Shell execute is needed for the runas verb to request elevation.
         process.StartInfo.UseShellExecute = true;
         //if the current OS is Vista then inform the process that it should execute in an 'elevated' mode
@@ -85,10 +85,10 @@ namespace Lorronex.Vs.Php.Wizards
         {
           FileInfo outputFile = new FileInfo(outputFilename);
           TextReader tr = outputFile.OpenText();
-          String physicalDir = tr.ReadLine();
-          String virtualDir = tr.ReadLine();
+          String phpIni = tr.ReadLine();
+          String rootUrl = tr.ReadLine();
           int siteID = Int32.Parse(tr.ReadLine());
-          String appPath = tr.ReadLine();
+          String virtualDirectory = tr.ReadLine();
           tr.Close();
           outputFile.Delete();
 
@@ -99,10 +99,10 @@ namespace Lorronex.Vs.Php.Wizards
           parent.AddFromFile(String.Format(@"{0}\web.config", physicalPath));
 
           // Update php.ini file if necessary
-          if ((projectPath.Length > physicalDir.Length) ||
-              (String.Compare(projectPath, physicalDir.Substring(0, projectPath.Length), true) != 0))
+          if ((projectPath.Length > phpIni.Length) ||
+              (String.Compare(projectPath, phpIni.Substring(0, projectPath.Length), true) != 0))
           {
-            FileInfo phpIniFile = new FileInfo(physicalDir);
+            FileInfo phpIniFile = new FileInfo(phpIni);
             if (phpIniFile.Exists)
             {
               configProps.PhpIniFilePath = phpIniFile.DirectoryName;
@@ -110,9 +110,9 @@ namespace Lorronex.Vs.Php.Wizards
           }
 
           // Update IIS settings
-          configProps.IISRootUrl = virtualDir;
+          configProps.IISRootUrl = rootUrl;
           configProps.IISSiteID = siteID;
-          configProps.IISVirtualDirectory = appPath;
+          configProps.IISVirtualDirectory = virtualDirectory;
           retval = wizardResult.wizardResultSuccess;
         }
       }

@@ -40,21 +40,21 @@ namespace Lorronex.Vs.Php.Wizards
     {
       // Simple case: no Namespace or Package defined
       // Namespace only or Package only. Split them.
-      int dotIndex1 = suggestedName.IndexOf('.');
-      int dotIndex2 = suggestedName.LastIndexOf('.');
-      if (dotIndex1 == -1)
+      int firstDot = suggestedName.IndexOf('.');
+      int lastDot = suggestedName.LastIndexOf('.');
+      if (firstDot == -1)
       {
         className = suggestedName;
         fileName = String.Format("{0}{1}.php", folder, suggestedName);
       }
-      else if (dotIndex1 == dotIndex2)
+      else if (firstDot == lastDot)
       {
-        className = suggestedName.Substring(0, dotIndex1);
+        className = suggestedName.Substring(0, firstDot);
         fileName = String.Format("{0}{1}", folder, suggestedName);
       }
       else
       {
-        className = suggestedName.Substring(dotIndex1 + 1, dotIndex2 - dotIndex1 - 1);
+        className = suggestedName.Substring(firstDot + 1, lastDot - firstDot - 1);
         fileName = String.Format("{0}{1}", folder, suggestedName);
       }
       return DialogResult.OK;

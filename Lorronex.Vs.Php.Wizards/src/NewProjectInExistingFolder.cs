@@ -168,7 +168,7 @@ namespace Lorronex.Vs.Php.Wizards
               }
             }
 
-            Project projSlnDir = soln.AddFromTemplate(projectFile, wizard.Path, projectNormalizedName, createSolution);
+            Project project = soln.AddFromTemplate(projectFile, wizard.Path, projectNormalizedName, createSolution);
 
             if (createSolution)
             {
@@ -179,24 +179,24 @@ namespace Lorronex.Vs.Php.Wizards
             }
 
             // Set project type after project creation
-            PHPProjectExtLib.PHPProject proj1 = (PHPProjectExtLib.PHPProject)projSlnDir.Object;
+            PHPProjectExtLib.PHPProject phpProject = (PHPProjectExtLib.PHPProject)project.Object;
             // ProjectType must match a ProjectType member name exactly; Enum.Parse throws
             // otherwise and the catch block below undoes the creation.
-            proj1.SetProjectType((PHPProjectExtLib.ProjectType)Enum.Parse(typeof(PHPProjectExtLib.ProjectType), wizard.ProjectType));
-            proj1.Refresh();
+            phpProject.SetProjectType((PHPProjectExtLib.ProjectType)Enum.Parse(typeof(PHPProjectExtLib.ProjectType), wizard.ProjectType));
+            phpProject.Refresh();
 
             // Add files to project
-            proj1.IncludeAllFiles(1);
-            proj1.ShowAllFiles(1);
-            proj1.ShowAllFiles(0);
+            phpProject.IncludeAllFiles(1);
+            phpProject.ShowAllFiles(1);
+            phpProject.ShowAllFiles(0);
             FileInfo defaultFile = new FileInfo(wizard.Path + "\\index.php");
             // The start page is set and opened only when index.php is at the top of the folder.
             if (defaultFile.Exists)
             {
-              proj1.SetStartPage("index.php");
+              phpProject.SetStartPage("index.php");
               dte.ItemOperations.OpenFile(defaultFile.FullName, Constants.vsViewKindPrimary);
             }
-            proj1.Save();
+            phpProject.Save();
 
             retval = EnvDTE.wizardResult.wizardResultSuccess;
           }

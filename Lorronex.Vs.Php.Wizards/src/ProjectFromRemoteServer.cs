@@ -171,13 +171,13 @@ namespace Lorronex.Vs.Php.Wizards
 						// The ignore list is written only when it has entries, replacing any
 						// earlier file. With no entries an existing file is left untouched. A
 						// write failure is reported but does not stop project creation.
-						FileInfo remoteFileInfo = new FileInfo((string)d.Path + "\\.vsphpignore");
-						if (remoteFileInfo.Exists)
+						FileInfo ignoreFileInfo = new FileInfo((string)d.Path + "\\.vsphpignore");
+						if (ignoreFileInfo.Exists)
 						{
-							remoteFileInfo.Delete();
+							ignoreFileInfo.Delete();
 						}
 
-						StreamWriter writer = remoteFileInfo.CreateText();
+						StreamWriter writer = ignoreFileInfo.CreateText();
 						foreach (string path in ignorePaths)
 						{
 							writer.WriteLine(path);

@@ -210,9 +210,9 @@ namespace Lorronex.Vs.Php.Wizards {
                     // The constructor always appends ".phpproj" when it is missing, so a dot is
                     // always present; "Site.phpproj" gives the site name "Site".
                     int index = projectName.LastIndexOf('.');
-                    string ass = projectName.Substring(0, index);
+                    string siteName = projectName.Substring(0, index);
                     IISProjectConfigurationWizard iisWizard = new IISProjectConfigurationWizard(
-                        ass, path, path, "PHP 5.3");
+                        siteName, path, path, "PHP 5.3");
                     DialogResult dlgRes = iisWizard.ShowDialog();
                     if (dlgRes == DialogResult.OK) {
                         IPhpProjCfgProps cfgProps = (IPhpProjCfgProps) project.GetCurrentConfig();
