@@ -73,7 +73,7 @@ namespace Lorronex.Vs.Php.RemoteServices
                 string sLogLevel = (string)regKey.GetValue("DeployLevel");
                 if(sLogLevel != null)
                 {
-                  EnterpriseDT.Net.Ftp.FTPConnection.LogLevel = (EnterpriseDT.Util.Debug.LogLevel)System.Enum.Parse(typeof(EnterpriseDT.Util.Debug.LogLevel), (string)regKey.GetValue("DeployLevel"), true);
+                  EnterpriseDT.Net.Ftp.FTPConnection.LogLevel = (EnterpriseDT.Util.Debug.LogLevel)System.Enum.Parse(typeof(EnterpriseDT.Util.Debug.LogLevel), sLogLevel, true);
                 }
               }
               else

@@ -77,10 +77,7 @@ namespace Lorronex.Vs.Php.Updater {
                         }
                     } else {
                         if (forced) {
-                            string ss = string.Format(Resources.UP_TO_DATE, productName);
-
-
-                            MessageBox.Show(ss, productName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(string.Format(Resources.UP_TO_DATE, productName), productName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                 }

@@ -93,7 +93,6 @@ namespace Lorronex.Vs.Php.Wizards
           outputFile.Delete();
 
           // Add web.config to project
-          IPhpProjCfgProps configProps = (IPhpProjCfgProps)CustomParams[1];            
           ProjectItems parent = (ProjectItems)ContextParams[2];
           // web.config must already exist in physicalPath, or AddFromFile throws.
           parent.AddFromFile(String.Format(@"{0}\web.config", physicalPath));
@@ -105,14 +104,14 @@ namespace Lorronex.Vs.Php.Wizards
             FileInfo phpIniFile = new FileInfo(phpIni);
             if (phpIniFile.Exists)
             {
-              configProps.PhpIniFilePath = phpIniFile.DirectoryName;
+              phpProjCfgProps.PhpIniFilePath = phpIniFile.DirectoryName;
             }
           }
 
           // Update IIS settings
-          configProps.IISRootUrl = rootUrl;
-          configProps.IISSiteID = siteID;
-          configProps.IISVirtualDirectory = virtualDirectory;
+          phpProjCfgProps.IISRootUrl = rootUrl;
+          phpProjCfgProps.IISSiteID = siteID;
+          phpProjCfgProps.IISVirtualDirectory = virtualDirectory;
           retval = wizardResult.wizardResultSuccess;
         }
       }

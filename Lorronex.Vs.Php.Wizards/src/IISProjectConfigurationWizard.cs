@@ -691,7 +691,7 @@ namespace Lorronex.Vs.Php.Wizards
                     {
                         // An existing handler's php.ini is taken from the folder in its PHPRC
                         // setting.
-                        phpIni = String.Format("{0}\\php.ini", manager.GetFastCGIPHPRC(fastCGIList.Text.ToString()));
+                        phpIni = String.Format("{0}\\php.ini", manager.GetFastCGIPHPRC(fastCGIList.Text));
                     }
                 }
                 catch (Exception ex)

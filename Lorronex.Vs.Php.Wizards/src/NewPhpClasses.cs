@@ -78,12 +78,11 @@ namespace Lorronex.Vs.Php.Wizards
       string folder = (string)ContextParams[3];
       // Names the INewClassWizard type to create; an unknown name throws outside the try below, so
       // no failure result is set for it.
-      object className = CustomParams[0];
+      string className = (string)CustomParams[0];
       INewClassWizard instance = null;
       {
-        Type type = Type.GetType((string)className, true);
-        object instance0 = type.Assembly.CreateInstance((string)className);
-        instance = (INewClassWizard)instance0;
+        Type type = Type.GetType(className, true);
+        instance = (INewClassWizard)type.Assembly.CreateInstance(className);
       }
 
       if (instance.RunWizard(folder, (string)ContextParams[4]) == DialogResult.OK)

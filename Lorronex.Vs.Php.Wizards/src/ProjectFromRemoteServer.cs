@@ -67,7 +67,7 @@ namespace Lorronex.Vs.Php.Wizards
 			// "Site.PHPPROJ.phpproj".
 			if (strProjectName.IndexOf(".phpproj") == -1)
 				strProjectName += ".phpproj";
-			string projectpath = (string)d.Path + "\\" + strProjectName;
+			string projectpath = d.Path + "\\" + strProjectName;
 			Trace.WriteLine("Project file name is: " + projectpath);
 			#endregion
 
@@ -158,7 +158,7 @@ namespace Lorronex.Vs.Php.Wizards
                 }
 
 				Trace.WriteLine("Create project based of the following template " + strTempl);
-				proj = dte.Solution.AddFromTemplate(strTempl, (string)d.Path, strProjectName, false);
+				proj = dte.Solution.AddFromTemplate(strTempl, d.Path, strProjectName, false);
 
 				// Load up the PHPProject ext lib
 				PHPProjectExtLib.PHPProject webProj = (PHPProjectExtLib.PHPProject)proj.Object;
@@ -171,7 +171,7 @@ namespace Lorronex.Vs.Php.Wizards
 						// The ignore list is written only when it has entries, replacing any
 						// earlier file. With no entries an existing file is left untouched. A
 						// write failure is reported but does not stop project creation.
-						FileInfo ignoreFileInfo = new FileInfo((string)d.Path + "\\.vsphpignore");
+						FileInfo ignoreFileInfo = new FileInfo(d.Path + "\\.vsphpignore");
 						if (ignoreFileInfo.Exists)
 						{
 							ignoreFileInfo.Delete();
@@ -191,7 +191,6 @@ namespace Lorronex.Vs.Php.Wizards
 				}
 
 				Trace.WriteLine("Setting project's Php platform: " + d.Platform);
-				FileInfo webProjInfo = new FileInfo(proj.FullName);
 
 				Trace.WriteLine("Project Protocol " + d.Protocol);
 				Trace.WriteLine("Project Server " + d.Server);
@@ -272,7 +271,7 @@ namespace Lorronex.Vs.Php.Wizards
 			if (strProjectName.IndexOf(".phpproj") == -1)
 				strProjectName += ".phpproj";
 			string projectpath = (string)ContextParams[2];
-			string projfile = (string)projectpath + "\\" + strProjectName;
+			string projfile = projectpath + "\\" + strProjectName;
 			Trace.WriteLine("Project file name is: " + projfile);
 			#endregion
 

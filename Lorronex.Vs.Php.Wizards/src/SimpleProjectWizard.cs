@@ -57,8 +57,7 @@ namespace Lorronex.Vs.Php.Wizards {
             if ((this.projectName.IndexOf(".phpproj") == -1)) {
                 this.projectName = (this.projectName + ".phpproj");
             }
-            this.projectFileName = ((path + "\\") 
-                        + (projectName + ""));
+            this.projectFileName = path + "\\" + projectName;
             Trace.WriteLine(("Project file name is: " + this.projectFileName));
             this.installPath = PackageHelper.GetInstallDir();
         }
@@ -88,14 +87,14 @@ namespace Lorronex.Vs.Php.Wizards {
 
             try {
                 if (this.createNewSolution) {
-                    ((_Solution) ((_DTE) dte).Solution).Close(true);
+                    dte.Solution.Close(true);
                 }
                 fi = new FileInfo(projectFileName);
                 // An existing project file at the target path is opened as it is, and nothing is
                 // copied or changed in it.
                 if (fi.Exists) {
                     Trace.WriteLine("Check if project file exists, open that one.");
-                    ((_Solution) ((_DTE) dte).Solution).AddFromFile(
+                    dte.Solution.AddFromFile(
                         projectFileName,
                         false);
                     return wizardResult.wizardResultSuccess;
@@ -104,7 +103,7 @@ namespace Lorronex.Vs.Php.Wizards {
                 // and the delete in the catch block use the unexpanded path.
                 path = Environment.ExpandEnvironmentVariables(path);
                 Trace.WriteLine("GenericProjectWizardImpl::CreateProject adding project from template");
-                dteProject = ((_Solution) ((_DTE) dte).Solution).AddFromTemplate(
+                dteProject = dte.Solution.AddFromTemplate(
                     TemplatePath,
                     path,
                     projectName,
@@ -136,7 +135,7 @@ namespace Lorronex.Vs.Php.Wizards {
                     project.SetStartPage(startPage);
                     FileInfo startPageFile = new FileInfo(string.Format("{0}\\{1}", path, startPage));
                     if (startPageFile.Exists) {
-                        ((_DTE) dte).ItemOperations.OpenFile(startPageFile.FullName, "{00000000-0000-0000-0000-000000000000}");
+                        dte.ItemOperations.OpenFile(startPageFile.FullName, EnvDTE.Constants.vsViewKindPrimary);
                     }
                 }
                 project.Save();
@@ -144,7 +143,7 @@ namespace Lorronex.Vs.Php.Wizards {
             }
             catch (Exception ex) {
                 if (this.createNewSolution) {
-                    ((_Solution) ((_DTE) dte).Solution).Close(false);
+                    dte.Solution.Close(false);
                 }
                 FileInfo fiProject = new FileInfo(projectFileName);
                 if (fiProject.Exists) {
