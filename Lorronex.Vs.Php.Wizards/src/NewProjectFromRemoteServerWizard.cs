@@ -568,7 +568,7 @@ namespace Lorronex.Vs.Php.Wizards
 		/// <summary class='experimental'>
 		/// Constructor.
 		/// Possible values of parameter RemoteProjectWizardMode:
-		///   - New
+		///   - Remote
 		///   - Import
 		/// </summary>
 		public NewProjectFromRemoteServerWizard(RemoteProjectWizardMode mode)
@@ -1053,7 +1053,7 @@ namespace Lorronex.Vs.Php.Wizards
 					}
 					else
 					{
-						// Criar o diretório.
+						// Create the directory.
 						this.server.CreateDirectory(this.remotePath.Text, true);
 					}
 				}
